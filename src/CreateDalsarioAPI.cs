@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class CreateDalsarioAPI : MonoBehaviour
+{
+    public void CreateAPI()
+    {
+        // Instantiate appends "(Clone)" to the name, so each check stops a second copy of that
+        // prefab being made.
+        if(!GameObject.Find("ZenmerexGames_banner(Clone)"))
+        {
+            GameObject vb = Instantiate(Resources.Load("ZenmerexGames_banner"), Vector3.zero, Quaternion.identity) as GameObject;
+        }
+
+        if(!GameObject.Find("Handlers(Clone)"))
+        {
+            GameObject h = Instantiate(Resources.Load("Handlers"), Vector3.zero, Quaternion.identity) as GameObject;
+        }
+
+        if(!GameObject.Find("ZenmerexGames_ha(Clone)"))
+        {
+            GameObject ha = Instantiate(Resources.Load("ZenmerexGames_ha"), Vector3.zero, Quaternion.identity) as GameObject;
+        }
+        
+        // Removes the object named ZenmerexCreator at once, not at end of frame.
+        DestroyImmediate(GameObject.Find("ZenmerexCreator"));
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Declares only a GameScript field and has no behaviour of its own.
+/// </summary>
+public class SubmitState : MonoBehaviour {
+    GameScript m_gameScript;
+}
