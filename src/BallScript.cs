@@ -75,8 +75,8 @@ public class BallScript : MonoBehaviour {
     }
     public void OnCollisionEnter(Collision ci)
     {
-      
-
+        if (ci.gameObject.CompareTag("Hole"))
+            Victory();
     }
     // Update is called once per frame
     public void Update()

@@ -11,11 +11,14 @@ public class RandomRotation : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		rotx = Random.Range(-10f, 10f);
+		roty = Random.Range(-10f, 10f);
+		rotz = Random.Range(-10f, 10f);
 	}
 	
 	// Update is called once per frame
 	void Update ()
 	{
-		transform.rotation = Quaternion.Euler(new Vector3(rotx * speed * Time.deltaTime, roty * speed * Time.deltaTime, rotz * speed * Time.deltaTime));
+		transform.Rotate(new Vector3(rotx * speed * Time.deltaTime, roty * speed * Time.deltaTime, rotz * speed * Time.deltaTime));
 	}
 }

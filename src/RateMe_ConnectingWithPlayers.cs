@@ -36,6 +36,7 @@ public class RateMe_ConnectingWithPlayers : MonoBehaviour {
 		gameScript = FindObjectOfType<GameScript>();
 
 		PlayerPrefs.SetInt("SaidNo",1);
+		GameConfig.setPaused(false);
 		gameScript.transform.Find ("Canvas").gameObject.SetActive (true);
 
 		
@@ -48,6 +49,7 @@ public class RateMe_ConnectingWithPlayers : MonoBehaviour {
 		gameScript = FindObjectOfType<GameScript>();
 		
 		gameScript.transform.Find ("Canvas").gameObject.SetActive (true);
+		GameConfig.setPaused(false);
 
 		gameObject.SetActive(false);
  

@@ -396,10 +396,10 @@ public class ShopSelection : MonoBehaviour
                 else //Item is not owned
                 {
                     // While the FirstTimePlayer key is absent, any unowned item tapped is unlocked
-                    // and equipped at no charge, whatever its cost. This class never sets that
-                    // key.
+                    // and equipped at no charge, whatever its cost; that free pick ends the first-time flow.
                     if (!PlayerPrefs.HasKey("FirstTimePlayer") )
                     {
+                        PlayerPrefs.SetInt("FirstTimePlayer", 1);
                         //The user hasn't ever opened this game. We will replace their selction with the current object they are selecting.
                         PlayerPrefs.SetInt(itemName + "Unlocked", 1);
 

@@ -1,0 +1,39 @@
+/// <summary>
+/// The player's coins. A plain class, made on first use; the balance itself is the saved one
+/// (SaveAndLoad), so it survives scene loads.
+/// </summary>
+public class CurrencySystem
+{
+	static CurrencySystem _instance;
+
+	public static CurrencySystem Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new CurrencySystem();
+			}
+			return _instance;
+		}
+	}
+
+	public delegate void MoneyUpdated(float balance);
+	public event MoneyUpdated OnMoneyUpdated;
+
+	public float Balance
+	{
+		get { return SaveAndLoad.Instance.GetBalance(); }
+	}
+
+	// A negative amount pays for something; the new balance is saved and sent to the labels.
+	public void AddMoney(float amount)
+	{
+		float balance = Balance + amount;
+		SaveAndLoad.Instance.SaveBalance(balance);
+		if (OnMoneyUpdated != null)
+		{
+			OnMoneyUpdated(balance);
+		}
+	}
+}
