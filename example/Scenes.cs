@@ -78,11 +78,12 @@ public static partial class Host
         purchaser.storeController = store;
 
         var info = Make("InfoWindow").AddComponent<InfoWindow>();
-        info.titleText = Label("Title", info);
-        info.descriptionText = Label("Description", info);
-        info.costText = Label("Cost", info);
-        info.iconImage = Make("Icon", info).AddComponent<Image>();
-        info.gameObject.SetActive(false);
+        info.panel = Make("InfoPanel", info);
+        info.titleText = Label("Title", info.panel.transform);
+        info.descriptionText = Label("Description", info.panel.transform);
+        info.costText = Label("Cost", info.panel.transform);
+        info.iconImage = Make("Icon", info.panel.transform).AddComponent<Image>();
+        info.panel.SetActive(false);
         var notEnough = Make("NotEnoughCoins", null, false);
 
         var itemButton = Make("ItemButton");

@@ -9,6 +9,8 @@ public class InfoWindow : MonoBehaviour
 {
 	public Text titleText, descriptionText, costText;
 	public Image iconImage;
+	// What shows and hides; this object stays active, so Purchaser can find it to close it.
+	public GameObject panel;
 
 	string itemCode;
 	string prefKey; // the PlayerPrefs key the item is equipped under
@@ -27,7 +29,7 @@ public class InfoWindow : MonoBehaviour
 		this.cost = float.Parse(cost);
 		this.icon = icon;
 		this.button = button;
-		gameObject.SetActive(true);
+		panel.SetActive(true);
 	}
 
 	public void Buy ()
@@ -51,6 +53,6 @@ public class InfoWindow : MonoBehaviour
 
 	public void CloseWindow ()
 	{
-		gameObject.SetActive(false);
+		panel.SetActive(false);
 	}
 }

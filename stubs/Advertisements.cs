@@ -32,6 +32,7 @@ namespace UnityEngine.Advertisements
 	{
 		internal static readonly Dictionary<string, ShowResult> results = new Dictionary<string, ShowResult>();
 		public static void MakeReady(string placementId, ShowResult result) { results[placementId] = result; }
+		public static void MakeNotReady(string placementId) { results.Remove(placementId); }
 		internal static void Reset() { results.Clear(); }
 	}
 }
