@@ -113,7 +113,7 @@ public static partial class Host
 
     static GameObject Named(string name) => EngineHost.SceneObjects.FirstOrDefault(g => g.name == name) ?? throw new InvalidOperationException("no object named " + name);
 
-    static MethodInfo Method(GameObject go, string name, int args) => go.transform.GetComponents<MonoBehaviour>()
+    static MethodInfo Method(GameObject go, string name, int args) => go.GetComponents<MonoBehaviour>()
         .SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
         .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args);
 

@@ -115,7 +115,6 @@ namespace UnityEngine
         public override string name { get => m_go.name; set => m_go.name = value; }
         public string tag { get => m_go.tag; set => m_go.tag = value; }
         public T GetComponent<T>() => m_go.GetComponent<T>();
-        public T[] GetComponents<T>() => m_go.GetComponents<T>();
         public bool CompareTag(string t) => m_go.CompareTag(t);
         public void SendMessage(string methodName, object value = null) => m_go.SendMessage(methodName, value);
     }
@@ -194,7 +193,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
     }
 
     public class YieldInstruction { }

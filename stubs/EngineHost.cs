@@ -134,7 +134,7 @@ namespace UnityEngine
         }
 
         internal static IEnumerable<Object> FindAll(Type type) =>
-            Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.Cast<Object>().Prepend(g)).Where(type.IsInstanceOfType);
+            Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(type.IsInstanceOfType);
 
         // ---- reflection: life-cycle methods by name, public or not, the most derived class first
         internal static MethodInfo Method(Type type, string name, int argc)

@@ -37,9 +37,7 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         static T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
         public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
@@ -87,7 +85,6 @@ namespace UnityEngine
     {
         public float volume = 1;
         public AudioClip clip;
-        public void Play() => EngineHost.Print("Play " + (clip ? clip.name : "nothing") + " at volume " + volume);
         public void PlayOneShot(AudioClip clip) => EngineHost.Print("PlayOneShot " + (clip ? clip.name : "nothing") + " at volume " + volume);
     }
 
