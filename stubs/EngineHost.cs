@@ -251,9 +251,7 @@ namespace UnityEngine
             {
                 if (c is Transform) { DestroyNow(c.gameObject); return; }
                 Disable(c);
-                coroutines.RemoveAll(co => co.owner == c);
-                if (c.awoken) Invoke(c, "OnDestroy");
-                c.destroyed = true;
+                DestroyComponent(c);
                 c.gameObject.components.Remove(c);
                 return;
             }
@@ -266,13 +264,15 @@ namespace UnityEngine
         static void DestroyTree(GameObject go)
         {
             foreach (var t in go.transform.children.ToArray()) DestroyTree(t.gameObject);
-            foreach (var c in go.components.ToArray())
-            {
-                coroutines.RemoveAll(co => co.owner == c);
-                if (c.awoken && !c.destroyed) Invoke(c, "OnDestroy");
-                c.destroyed = true;
-            }
+            foreach (var c in go.components.ToArray()) DestroyComponent(c);
             go.destroyed = true;
+        }
+
+        static void DestroyComponent(Component c)
+        {
+            coroutines.RemoveAll(co => co.owner == c);
+            if (c.awoken && !c.destroyed) Invoke(c, "OnDestroy");
+            c.destroyed = true;
         }
 
         internal static void LoadNow(int index)

@@ -12,14 +12,12 @@ public class JobTests
 {
     const string Ball = "ball_001_GOLFBALL(Clone)";
     static string Scene => SceneManager.GetActiveScene().name;
-    static float Alpha(string window) => Play.Get<CanvasGroup>(window).alpha;
-    static string Label(string name) => Play.Get<Text>(name).text;
     static bool Active(string name) => Play.Obj(name).activeInHierarchy;
     static float Balance => PlayerPrefs.GetFloat("Balance");
     static void Level(bool returning = true) { Play.Start(returning); Play.Do("load 1", "wait 3"); }
     static void Putt(string seconds) => Play.Do("PowerBar PressShot", "wait " + seconds, "PowerBar ReleaseShot");
     static void Wins(int n) { for (int i = 0; i < n; i++) Play.Do("collide " + Ball + " Hole"); }
-    static Transform[] Items() => EngineHost.SceneObjects.Where(g => g.name == "ItemButton(Clone)" && g.activeInHierarchy).Select(g => g.transform).ToArray();
+    static Transform[] Items() => Play.ItemButtons().Select(g => g.transform).ToArray();
     static string[] Prices() => Items().Select(t => t.Find("Price").GetComponent<Text>().text).ToArray();
     static bool Equipped(int i) => Items()[i].Find("EquipedText").gameObject.activeSelf;
 
@@ -32,13 +30,13 @@ public class JobTests
         Play.Do("load 1", "wait 2.9");
         Assert.Equal(Play.Obj("BallPosition").transform.position, Play.Obj("ball_002_TENNISBALL(Clone)").transform.position);
         Assert.DoesNotContain(EngineHost.SceneObjects, g => g.name == Ball);
-        Assert.Equal(0, Alpha("Play"));
+        Assert.Equal(0, Play.Alpha("Play"));
         Play.Do("wait 0.2");
-        Assert.Equal(1, Alpha("Play"));
-        Assert.Equal(0, Alpha("Tutorial"));
+        Assert.Equal(1, Play.Alpha("Play"));
+        Assert.Equal(0, Play.Alpha("Tutorial"));
         Play.NoErrors();
         Level(false);
-        Assert.Equal(1, Alpha("Tutorial"));
+        Assert.Equal(1, Play.Alpha("Tutorial"));
         Play.NoErrors();
     }
 
@@ -92,18 +90,18 @@ public class JobTests
         var yaw = Play.Obj("Camera").transform.eulerAngles.y;
         Wins(1);
         Play.Do("wait 1");
-        Assert.Equal(1, Alpha("Score"));
+        Assert.Equal(1, Play.Alpha("Score"));
         Assert.True(Active("Star2"));
         Assert.False(Active("Star3"));
-        Assert.Equal("You've earned 25 coins!", Label("Earned"));
+        Assert.Equal("You've earned 25 coins!", Play.Text("Earned"));
         Assert.Equal(250, Balance);
-        Assert.Equal("250", Label("Coins"));
+        Assert.Equal("250", Play.Text("Coins"));
         Assert.Equal(3, PlayerPrefs.GetInt("Level1Stars"));
         Assert.Equal(1, PlayerPrefs.GetInt("Level2Unlocked"));
         Assert.False(Active("NextButton"));
         Assert.Equal(0.5f, Play.Get<AudioSource>("Music").volume);
         Assert.NotEqual(yaw, Play.Obj("Camera").transform.eulerAngles.y);
-        Assert.Equal(1, Alpha("UnlockedItem"));
+        Assert.Equal(1, Play.Alpha("UnlockedItem"));
         Assert.Equal("ball_002_TENNISBALL", Play.Obj("UnlockedItem").transform.Find("Icon").GetComponent<Image>().sprite.name);
         Play.Do("wait 3");
         Assert.True(Active("NextButton") && Active("ShopButton"));
@@ -149,15 +147,15 @@ public class JobTests
         foreach (var w in names)
         {
             Play.Do("GuiManager OpenWindow " + w);
-            Assert.Equal(1, Alpha(w));
-            Assert.Equal(1, names.Sum(Alpha));
+            Assert.Equal(1, Play.Alpha(w));
+            Assert.Equal(1, names.Sum(Play.Alpha));
             Play.Do("GuiManager CloseWindow " + w);
-            Assert.Equal(0, Alpha(w));
+            Assert.Equal(0, Play.Alpha(w));
         }
         Play.Do("Tutorial SkipTutorial", "load 1", "wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("ShownTutorial"));
-        Assert.Equal(1, Alpha("Play"));
-        Assert.Equal(0, Alpha("Tutorial"));
+        Assert.Equal(1, Play.Alpha("Play"));
+        Assert.Equal(0, Play.Alpha("Tutorial"));
         Play.Do("Pause QuitGame");
         Assert.True(EngineHost.QuitRequested);
         Play.NoErrors();
@@ -168,10 +166,10 @@ public class JobTests
     {
         Play.Start();
         CurrencySystem.Instance.AddMoney(120);
-        Assert.Equal("120", Label("Coins"));
+        Assert.Equal("120", Play.Text("Coins"));
         Play.Do("load Menu");
         CurrencySystem.Instance.AddMoney(-20.5f);
-        Assert.Equal("99.5", Label("Coins"));
+        Assert.Equal("99.5", Play.Text("Coins"));
         Assert.Equal(99.5f, Balance);
         Play.NoErrors();
     }
@@ -183,7 +181,7 @@ public class JobTests
         Wins(1);
         Play.Do("wait 4", "tap RewardButton");
         Assert.Equal(100, Balance);
-        Assert.Equal("100", Label("Coins"));
+        Assert.Equal("100", Play.Text("Coins"));
         Play.Do("GameScript StartRewardVideoFor25Coins");
         Assert.Equal(125, Balance);
         AdsStandIn.MakeNotReady("doubleCurrency");
@@ -243,7 +241,7 @@ public class JobTests
         Play.Do("tap ItemButton(Clone) 3");
         Assert.True(Active("NotEnoughCoins"));
         Play.Do("tap ItemButton(Clone) 2");
-        Assert.Equal("ball_002_TENNISBALL", Label("Title"));
+        Assert.Equal("ball_002_TENNISBALL", Play.Text("Title"));
         Play.Do("InfoWindow Buy");
         Assert.Equal(50, Balance);
         Assert.Equal("ball_002_TENNISBALL", PlayerPrefs.GetString("CurrentBall"));
@@ -268,7 +266,7 @@ public class JobTests
         StoreStandIn.ApproveNextPurchase();
         Play.Do("CoinStore Buy1000Coins");
         Assert.Equal(1000, Balance);
-        Assert.Equal("1000", Label("Coins"));
+        Assert.Equal("1000", Play.Text("Coins"));
         StoreStandIn.ApproveNextPurchase();
         Play.Do("RemoveAds BuyAdsRemoved");
         Play.Do("tap ItemButton(Clone) 4", "InfoWindow Buy");
@@ -294,7 +292,7 @@ public class JobTests
         Play.Start(true);
         Play.Do("load Store");
         Assert.Equal(new[] { "$0.99", "$2.99", "$4.99", "$1.99" },
-            new[] { "Price250Coins", "Price1000Coins", "Price2500Coins", "PriceRemoveAds" }.Select(Label));
+            new[] { "Price250Coins", "Price1000Coins", "Price2500Coins", "PriceRemoveAds" }.Select(Play.Text));
         Play.NoErrors();
     }
 
@@ -364,14 +362,14 @@ public class JobTests
         GameManager.enterState("Pause");
         GameManager.nextScene();
         BallManager.enterState("Pause");
-        Assert.Equal(0, Alpha("Pause"));
+        Assert.Equal(0, Play.Alpha("Pause"));
         GameManager.onEnterState += GuiManager.Instance.OpenWindow;
         BallManager.onEnterState += GuiManager.Instance.CloseWindow;
         GameManager.onNextScene += Play.Get<GameScript>("GameScript").nextScene;
         GameManager.enterState("Pause");
-        Assert.Equal(1, Alpha("Pause"));
+        Assert.Equal(1, Play.Alpha("Pause"));
         BallManager.enterState("Pause");
-        Assert.Equal(0, Alpha("Pause"));
+        Assert.Equal(0, Play.Alpha("Pause"));
         GameManager.nextScene();
         Play.Do("wait 0.02");
         Assert.Equal("2", Scene);

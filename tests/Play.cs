@@ -25,6 +25,14 @@ static class Play
 
     public static T Get<T>(string name) => Obj(name).GetComponent<T>();
 
+    public static float Alpha(string window) => Get<CanvasGroup>(window).alpha;
+
+    public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
+
+    /// <summary>The shop's item buttons of the open tab, in order.</summary>
+    public static GameObject[] ItemButtons() =>
+        EngineHost.SceneObjects.Where(g => g.name == "ItemButton(Clone)" && g.activeInHierarchy).ToArray();
+
     public static bool Logged(string text) => EngineHost.Logs.Any(l => l.Contains(text));
 
     /// <summary>Nothing the game ran threw.</summary>

@@ -10,9 +10,7 @@ using Xunit;
 /// <summary>The rules and branches the jobs rest on, played through the example's scenes.</summary>
 public class RuleTests
 {
-    static string Txt(string name) => Play.Get<Text>(name).text;
-    static float Alpha(string window) => Play.Get<CanvasGroup>(window).alpha;
-    static GameObject Item(int n) => EngineHost.SceneObjects.Where(g => g.name == "ItemButton(Clone)" && g.activeInHierarchy).ElementAt(n - 1);
+    static GameObject Item(int n) => Play.ItemButtons()[n - 1];
     static string Price(int n) => Item(n).transform.Find("Price").GetComponent<Text>().text;
     static bool Shows(int n, string child) => Item(n).transform.Find(child).gameObject.activeSelf;
 
@@ -26,10 +24,10 @@ public class RuleTests
             Play.Do("load 1");
             Play.Get<GameScript>("GameScript").currentNumberOfStrokes = strokes;
             Play.Do("collide ball_001_GOLFBALL(Clone) Hole", "wait 1");
-            Assert.Equal("You've earned " + coins + " coins!", Txt("Earned"));
+            Assert.Equal("You've earned " + coins + " coins!", Play.Text("Earned"));
             Assert.Equal(stars, Enumerable.Range(1, 3).Count(i => Play.Obj("Star" + i).activeSelf));
             Assert.Equal(balance, PlayerPrefs.GetFloat("Balance"));
-            Assert.Equal(balance.ToString(), Txt("Coins"));
+            Assert.Equal(balance.ToString(), Play.Text("Coins"));
             Assert.Equal(best, PlayerPrefs.GetInt("Level1Stars"));
         }
         Play.NoErrors();
@@ -70,15 +68,15 @@ public class RuleTests
         Assert.Equal(new[] { "FREE", "500", "$9.99" }, new[] { 1, 2, 3 }.Select(Price));
         Play.Do("tap ItemButton(Clone) 2");
         Assert.True(Play.Obj("InfoPanel").activeSelf);
-        Assert.Equal("skin_002_SAND", Txt("Title"));
-        Assert.Equal("500", Txt("Cost"));
+        Assert.Equal("skin_002_SAND", Play.Text("Title"));
+        Assert.Equal("500", Play.Text("Cost"));
         PlayerPrefs.SetFloat("Balance", 499);
         Play.Do("InfoWindow CloseWindow", "tap ItemButton(Clone) 2");
         Assert.True(Play.Obj("NotEnoughCoins").activeSelf);
         Assert.False(Play.Obj("InfoPanel").activeSelf);
 
         Play.Do("Store OpenTab Balls", "tap ItemButton(Clone) 5");
-        Assert.Equal("ball_040_TURD", Txt("Title"));
+        Assert.Equal("ball_040_TURD", Play.Text("Title"));
         Assert.Contains(Analytics.Events, e => e.Key == "IAP Ball" && e.Value.ContainsKey("ball_040_TURD"));
         Assert.NotEqual("ball_040_TURD", PlayerPrefs.GetString("CurrentBall"));
         Play.NoErrors();
@@ -91,7 +89,7 @@ public class RuleTests
         PlayerPrefs.SetFloat("Balance", 350);
         Play.Do("load Store", "Store OpenTab Aimers", "tap ItemButton(Clone) 2", "InfoWindow Buy");
         Assert.Equal(50f, PlayerPrefs.GetFloat("Balance"));
-        Assert.Equal("50", Txt("Coins"));
+        Assert.Equal("50", Play.Text("Coins"));
         Assert.True(PlayerPrefs.HasKey("aimer_002_DOTSUnlocked"));
         Assert.Equal("aimer_002_DOTS", PlayerPrefs.GetString("Aimer"));
         Assert.False(PlayerPrefs.HasKey("CurrentBall"));
@@ -127,7 +125,7 @@ public class RuleTests
         StoreStandIn.ApproveNextPurchase();
         Play.Do("Purchaser Buy10000Coins");
         Assert.Equal(10000f, PlayerPrefs.GetFloat("Balance"));
-        Assert.Equal("10000", Txt("Coins"));
+        Assert.Equal("10000", Play.Text("Coins"));
 
         Play.Do("tap ItemButton(Clone) 5");
         StoreStandIn.ApproveNextPurchase();
@@ -155,10 +153,10 @@ public class RuleTests
     {
         Play.Start(true);
         Play.Do("load Store");
-        var label = Txt("Coins");
+        var label = Play.Text("Coins");
         Play.Do("CoinStore Buy250Coins", "RemoveAds BuyAdsRemoved");
         Assert.Equal(0f, PlayerPrefs.GetFloat("Balance"));
-        Assert.Equal(label, Txt("Coins"));
+        Assert.Equal(label, Play.Text("Coins"));
         Assert.False(PlayerPrefs.HasKey("AdsRemoved"));
         Assert.True(Play.Logged("Product: 'com.sportier.250coins'"));
         Assert.Equal(2, Analytics.Events.Count(e => e.Key == "Purchase Failed" && e.Value.ContainsKey("PaymentDeclined")));
@@ -171,11 +169,11 @@ public class RuleTests
         string[] windows = { "Play", "Pause", "Score", "Loading", "Tutorial", "UnlockedItem" };
         Play.Start(true);
         Play.Do("load 1", "wait 3.2", "GuiManager OpenWindow a");
-        Assert.Equal(new[] { 1f, 1f, 0f, 1f, 1f, 0f }, windows.Select(Alpha));
+        Assert.Equal(new[] { 1f, 1f, 0f, 1f, 1f, 0f }, windows.Select(Play.Alpha));
         Play.Do("GuiManager CloseWindow u");
-        Assert.Equal(new[] { 1f, 0f, 0f, 1f, 0f, 0f }, windows.Select(Alpha));
+        Assert.Equal(new[] { 1f, 0f, 0f, 1f, 0f, 0f }, windows.Select(Play.Alpha));
         Play.Do("GuiManager OpenScoreWindow 2", "wait 1");
-        Assert.Equal(new[] { 0f, 0f, 1f, 0f, 0f, 0f }, windows.Select(Alpha));
+        Assert.Equal(new[] { 0f, 0f, 1f, 0f, 0f, 0f }, windows.Select(Play.Alpha));
         Assert.Equal(new[] { true, true, false }, new[] { "Star1", "Star2", "Star3" }.Select(s => Play.Obj(s).activeInHierarchy));
         Play.NoErrors();
     }
