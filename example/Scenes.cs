@@ -65,7 +65,7 @@ public static partial class Host
         var first = menu.AddComponent<FirstTimePlayerController>();
         var scenes = menu.AddComponent<SceneManagerController>();
         first.storeButton = Btn("StoreButton", null, scenes.LoadStore);
-        first.moreGamesButton = Btn("MoreGamesButton", null, () => { });
+        first.moreGamesButton = Make("MoreGamesButton");
         first.dailyRewardsWindow = Make("DailyRewards", null, false);
         Label("Coins").gameObject.AddComponent<CurrencyGUI>();
         Make("ZenmerexCreator").AddComponent<CreateDalsarioAPI>().CreateAPI();
@@ -206,6 +206,7 @@ public static partial class Host
         game.rateMeWindow = Make("RateMe", null, false);
         game.rateMeWindow.AddComponent<RateMe_ConnectingWithPlayers>();
         game.currencyLabel = Label("Coins");
+        game.currencyLabel.gameObject.AddComponent<CurrencyGUI>();
 
         Make("PowerBar").AddComponent<PowerBarController>();
         var cam = Make("Camera");

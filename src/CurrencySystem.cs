@@ -19,7 +19,18 @@ public class CurrencySystem
 	}
 
 	public delegate void MoneyUpdated(float balance);
-	public event MoneyUpdated OnMoneyUpdated;
+	MoneyUpdated moneyUpdated;
+
+	// A new subscriber (a coin label) is handed the current balance at once, then every change.
+	public event MoneyUpdated OnMoneyUpdated
+	{
+		add
+		{
+			moneyUpdated += value;
+			value(Balance);
+		}
+		remove { moneyUpdated -= value; }
+	}
 
 	public float Balance
 	{
@@ -31,9 +42,9 @@ public class CurrencySystem
 	{
 		float balance = Balance + amount;
 		SaveAndLoad.Instance.SaveBalance(balance);
-		if (OnMoneyUpdated != null)
+		if (moneyUpdated != null)
 		{
-			OnMoneyUpdated(balance);
+			moneyUpdated(balance);
 		}
 	}
 }

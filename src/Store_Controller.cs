@@ -34,9 +34,9 @@ public class Store_Controller : MonoBehaviour
 		FindObjectOfType<RewardVideo>().ShowRewardVideo();
 	}
 
-	// Back to the scene that opened the store (GameScript.LoadStore saves it).
+	// Back to the scene that opened the store (GameScript.LoadStore saves it); level selection when none is saved.
 	public void Back ()
 	{
-		SceneManager.LoadScene(PlayerPrefs.GetString("LastScene"));
+		SceneManager.LoadScene(PlayerPrefs.GetString("LastScene", "LevelSelection(Original)"));
 	}
 }

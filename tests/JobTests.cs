@@ -127,7 +127,9 @@ public class JobTests
         Play.Do("tap RetryButton");
         Assert.Equal("2", Scene);
         Assert.False(game);
-        Play.Do("load LevelSelection(Original)", "LevelSelection Back");
+        Play.Do("wait 3", "collide " + Ball + " Hole", "wait 5", "FirstTimePanel LoadStore", "tap ItemButton(Clone) 3", "Store Back");
+        Assert.Equal("LevelSelection(Original)", Scene);
+        Play.Do("LevelSelection Back");
         Assert.Equal("Menu", Scene);
         PlayerPrefs.SetInt("FirstTimePlayer", 1);
         Play.Do("load Menu", "tap StoreButton");
@@ -161,16 +163,17 @@ public class JobTests
         Play.NoErrors();
     }
 
-    [Fact] // Money shows on the menu's label and is saved, also after the menu reloads.
+    [Fact] // A won hole's coins are saved; the menu's label shows them as it opens, the store's follows a purchase.
     public void Coins()
     {
-        Play.Start();
-        CurrencySystem.Instance.AddMoney(120);
-        Assert.Equal("120", Play.Text("Coins"));
+        Level();
+        PlayerPrefs.SetFloat("Balance", 200);
+        Wins(1);
         Play.Do("load Menu");
-        CurrencySystem.Instance.AddMoney(-20.5f);
-        Assert.Equal("99.5", Play.Text("Coins"));
-        Assert.Equal(99.5f, Balance);
+        Assert.Equal("250", Play.Text("Coins"));
+        Play.Do("load Store", "tap ItemButton(Clone) 2", "InfoWindow Buy");
+        Assert.Equal("0", Play.Text("Coins"));
+        Assert.Equal(0, Balance);
         Play.NoErrors();
     }
 
