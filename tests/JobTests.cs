@@ -131,8 +131,7 @@ public class JobTests
         Assert.Equal("LevelSelection(Original)", Scene);
         Play.Do("LevelSelection Back");
         Assert.Equal("Menu", Scene);
-        PlayerPrefs.SetInt("FirstTimePlayer", 1);
-        Play.Do("load Menu", "tap StoreButton");
+        Play.Do("tap StoreButton");
         Assert.Equal("Store", Scene);
         Play.Do("Store Back");
         Assert.Equal("LevelSelection(Original)", Scene);
