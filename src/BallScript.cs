@@ -31,13 +31,14 @@ public class BallScript : MonoBehaviour {
         m_deafultRot = this.transform.rotation;
         m_gameScript = GameObject.FindObjectOfType(typeof(GameScript)) as GameScript; 
         rb = GetComponent<Rigidbody>();
-        // Starts kinematic and at rest, with the aimer shown once it has been created below.
+        // The aimer is created first, so StopBall shows the clone, not the prefab.
+        CreateAimer();
+        // Starts kinematic and at rest, with the aimer shown.
         StopBall();
         Debug.Log("In The Ball Script Start");
         // The ball takes no shots until LateStart has subscribed to the power bar, about one
         // second after Start.
         StartCoroutine(LateStart());
-        CreateAimer();
     }
 
     public void CreateAimer()

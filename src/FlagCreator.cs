@@ -17,7 +17,8 @@ public class FlagCreator : MonoBehaviour
             created.transform.position = temp.transform.position;
         }
         // Passing temp as context selects the hole when the log entry is clicked.
-        Debug.Log(temp.name,temp);
+        if (temp)
+            Debug.Log(temp.name,temp);
 
     }
 }

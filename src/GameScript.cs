@@ -102,9 +102,6 @@ public class GameScript : MonoBehaviour
         //MORE AUDIO SETTINGS
         SetGameMusicVolume(1.0f);
       
-        // SetAdIndex is also incremented in Start when a handler exists, so it can rise twice per
-        // level load.
-        Torlarix_AdsHandler.Instance.SetAdIndex++;
     }
     public void LoadStore()
     {
@@ -113,8 +110,6 @@ public class GameScript : MonoBehaviour
     }
     public void Start()
     {
-        // Also started in Awake, so the play window is opened twice after three seconds.
-        StartCoroutine(WaitToDisableLoadingScreen());
         // Read here, before the coroutine checks it three seconds later; InitState.Start sets the
         // same field from another key.
         shownTutorial = PlayerPrefs.HasKey("FirstTimePlayer");
@@ -276,15 +271,15 @@ public class GameScript : MonoBehaviour
     }
     public void nextScene()
     {
-        // The scene name must parse as an integer.
-        int level = int.Parse(SceneManager.GetActiveScene().name);
-        if(SceneManager.GetActiveScene().name.Contains("Bonus"))
+        // A scene whose name is not a number, such as a bonus level, returns to build index 1.
+        int level;
+        if(!int.TryParse(SceneManager.GetActiveScene().name, out level) || SceneManager.GetActiveScene().name.Contains("Bonus"))
         {
             SceneManager.LoadScene(1);
         }
         // Scenes 18 and 42 return to build index 1; every other scene loads build index level + 3,
         // for example 30 loads 33.
-        if (level == 18)
+        else if (level == 18)
         {
             SceneManager.LoadScene(1);
         }
@@ -308,9 +303,11 @@ public class GameScript : MonoBehaviour
         // advanced.
         CalculateStars();
         ShowShowRateMe();
-        int level = int.Parse(SceneManager.GetActiveScene().name);
-        // The unlock uses the number parsed from the scene name.
-        SaveAndLoad.Instance.SetLevelUnlocked(level);
+        int level;
+        // The unlock uses the number parsed from the scene name; a scene whose name is not a number
+        // unlocks none.
+        if (int.TryParse(SceneManager.GetActiveScene().name, out level))
+            SaveAndLoad.Instance.SetLevelUnlocked(level);
         string eventName = "Levels Complete";
         Analytics.CustomEvent(eventName, new Dictionary<string, object>
         {
@@ -349,8 +346,8 @@ public class GameScript : MonoBehaviour
         return 1;
     }
     /// <summary>
-    /// Shown at most once ever, on the fifth victory counted by this instance; the counter is a
-    /// field and is not saved.
+    /// Shown at most once ever, on the fifth victory; the counter is saved, so wins on every level
+    /// count.
     /// </summary>
     public void ShowShowRateMe()
     {
@@ -358,7 +355,8 @@ public class GameScript : MonoBehaviour
         {
             return;
         }
-        numberOfLevelsForRateMe++;
+        numberOfLevelsForRateMe = PlayerPrefs.GetInt("NumberOfLevelsForRateMe") + 1;
+        PlayerPrefs.SetInt("NumberOfLevelsForRateMe", numberOfLevelsForRateMe);
         if (numberOfLevelsForRateMe >= maxNumberOfLevelsForRateMe)
         {
             // The flag is saved before the window opens, so the prompt never returns even if it is

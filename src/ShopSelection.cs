@@ -114,7 +114,7 @@ public class ShopSelection : MonoBehaviour
 			item.Init();
 		}
 
-		HighlightSelectedItem (PlayerPrefs.GetString ("CurrentBall"));
+		HighlightSelectedItem (PlayerPrefs.GetString (selectionType == SelectionType.Aimers ? "Aimer" : selectionType == SelectionType.MegaTracks ? "MegaTrack" : selectionType == SelectionType.TrackSkins ? "TrackSkin" : "CurrentBall"));
 	}
 
 
@@ -186,6 +186,7 @@ public class ShopSelection : MonoBehaviour
 
 
 		cachedItems.Clear();
+		icons.Clear();
 
 		this.enabled = false;
 

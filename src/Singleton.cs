@@ -18,7 +18,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            // Once any instance's OnDestroy has run, this returns null for the rest of the
+            // Once the kept instance's OnDestroy has run, this returns null for the rest of the
             // session. The flag is never reset.
             if (applicationIsQuitting)
             {
@@ -57,6 +57,8 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     }
     public void OnDestroy()
     {
-        applicationIsQuitting = true;
+        // A destroyed duplicate leaves the kept instance in place.
+        if (_instance == this)
+            applicationIsQuitting = true;
     }
 }

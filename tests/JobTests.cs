@@ -203,6 +203,7 @@ public class JobTests
         Level();
         Wins(4);
         Assert.False(Active("RateMe"));
+        Play.Do("load 2");
         Wins(1);
         Assert.True(Active("RateMe"));
         Assert.Equal(0, Time.timeScale);
@@ -298,7 +299,7 @@ public class JobTests
         Play.NoErrors();
     }
 
-    [Fact] // Each menu load makes the publisher objects only if missing; each level load counts the ad index (twice).
+    [Fact] // Each menu load makes the publisher objects only if missing; each level load counts the ad index once.
     public void PublisherObjects()
     {
         Play.Start();
@@ -307,9 +308,9 @@ public class JobTests
             Assert.Single(EngineHost.SceneObjects, g => g.name == n);
         Assert.DoesNotContain(EngineHost.SceneObjects, g => g.name == "ZenmerexCreator");
         Play.Do("load 1");
-        Assert.Equal(2, Torlarix_AdsHandler.Instance.SetAdIndex);
+        Assert.Equal(1, Play.Get<Torlarix_AdsHandler>("Handlers(Clone)").SetAdIndex);
         Play.Do("load 2");
-        Assert.Equal(4, Play.Get<Torlarix_AdsHandler>("Handlers(Clone)").SetAdIndex);
+        Assert.Equal(2, Play.Get<Torlarix_AdsHandler>("Handlers(Clone)").SetAdIndex);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<Torlarix_AdsHandler>());
         Play.NoErrors();
     }

@@ -18,6 +18,7 @@ public class RuleTests
     public void StarsAndCoinsByStrokes()
     {
         Play.Start();
+        PlayerPrefs.SetInt("HasShownRateMe", 1); // the fifth win's rating prompt would pause the game
         // strokes, stars shown, coins earned, balance, best stars saved (a worse later result keeps it)
         foreach (var (strokes, stars, coins, balance, best) in new[] { (5, 1, 10, 10f, 1), (4, 2, 25, 35f, 2), (3, 2, 25, 60f, 2), (2, 3, 50, 110f, 3), (5, 1, 10, 120f, 3) })
         {
