@@ -29,7 +29,7 @@ public class BallScript : MonoBehaviour {
     public void Start () {
         m_deafultPos = this.transform.position;
         m_deafultRot = this.transform.rotation;
-        m_gameScript = GameObject.FindObjectOfType(typeof(GameScript)) as GameScript; 
+        m_gameScript = FindObjectOfType<GameScript>();
         rb = GetComponent<Rigidbody>();
         // The aimer is created first, so StopBall shows the clone, not the prefab.
         CreateAimer();

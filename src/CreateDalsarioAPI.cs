@@ -8,17 +8,17 @@ public class CreateDalsarioAPI : MonoBehaviour
         // prefab being made.
         if(!GameObject.Find("ZenmerexGames_banner(Clone)"))
         {
-            GameObject vb = Instantiate(Resources.Load("ZenmerexGames_banner"), Vector3.zero, Quaternion.identity) as GameObject;
+            Instantiate(Resources.Load("ZenmerexGames_banner"), Vector3.zero, Quaternion.identity);
         }
 
         if(!GameObject.Find("Handlers(Clone)"))
         {
-            GameObject h = Instantiate(Resources.Load("Handlers"), Vector3.zero, Quaternion.identity) as GameObject;
+            Instantiate(Resources.Load("Handlers"), Vector3.zero, Quaternion.identity);
         }
 
         if(!GameObject.Find("ZenmerexGames_ha(Clone)"))
         {
-            GameObject ha = Instantiate(Resources.Load("ZenmerexGames_ha"), Vector3.zero, Quaternion.identity) as GameObject;
+            Instantiate(Resources.Load("ZenmerexGames_ha"), Vector3.zero, Quaternion.identity);
         }
         
         // Removes the object named ZenmerexCreator at once, not at end of frame.

@@ -250,7 +250,7 @@ public class GameScript : MonoBehaviour
 
     public void CreateEndLevelEffect(GameObject particle)
     {
-       var particleGO =  Instantiate(particle, m_ballScript.transform.position,Quaternion.identity);
+       Instantiate(particle, m_ballScript.transform.position,Quaternion.identity);
     }
 
     void SaveLevelComplete()
@@ -412,6 +412,6 @@ public class GameScript : MonoBehaviour
 
     public void PlayClip(GameObject go, Vector3 pos)
     {
-        var particle = Instantiate(go, pos, Quaternion.identity);
+        Instantiate(go, pos, Quaternion.identity);
     }
 }

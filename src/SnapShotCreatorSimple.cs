@@ -22,7 +22,7 @@ public class SnapShotCreatorSimple : MonoBehaviour
 		for (int i = 0; i < gameObjects.Length; i++)
 		{
 			propPosition.transform.position = Vector3.zero;
-			GameObject go = Instantiate(gameObjects[i],StartingPosition,Quaternion.Euler(StartingRotation)) as GameObject;
+			GameObject go = Instantiate(gameObjects[i],StartingPosition,Quaternion.Euler(StartingRotation));
 			Debug.Log(go);
 			propPosition = go;
 			Application.CaptureScreenshot(directory + propPosition.name +".png");
