@@ -8,17 +8,17 @@ public class FlagCreator : MonoBehaviour
     public GameObject flagPrefab;
     void Start()
     {
-        GameObject temp = GameObject.FindGameObjectWithTag("Hole");
-        if (temp && flagPrefab != null)
+        GameObject hole = GameObject.FindGameObjectWithTag("Hole");
+        if (hole && flagPrefab != null)
         {
-           GameObject created = Instantiate(flagPrefab,temp.transform.position, Quaternion.identity);
+           GameObject created = Instantiate(flagPrefab,hole.transform.position, Quaternion.identity);
             // Parented so the flag moves with the hole.
-            created.transform.parent = temp.transform;
-            created.transform.position = temp.transform.position;
+            created.transform.parent = hole.transform;
+            created.transform.position = hole.transform.position;
         }
-        // Passing temp as context selects the hole when the log entry is clicked.
-        if (temp)
-            Debug.Log(temp.name,temp);
+        // Passing hole as context selects the hole when the log entry is clicked.
+        if (hole)
+            Debug.Log(hole.name,hole);
 
     }
 }

@@ -35,7 +35,7 @@ public class Gui_Score : GuiWindow
     /// WaitForSeconds uses scaled time, so with Time.timeScale at zero neither branch ever
     /// continues.
     /// </summary>
-    System.Collections.IEnumerator Show()
+    IEnumerator Show()
     {
         // First-time players get the first-time panel after five seconds, with every menu item
         // hidden.

@@ -10,9 +10,9 @@ using UnityEngine.Analytics;
 public class Gui_UnlockedItem : GuiWindow
 {
     public Image image;
-    public Gui_UnlockedItem.Item unlockedItem;
+    public Item unlockedItem;
     [Header("Items For Sale")]
-    public List<Gui_UnlockedItem.Item> items;
+    public List<Item> items;
 
 
 

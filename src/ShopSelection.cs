@@ -197,7 +197,7 @@ public class ShopSelection : MonoBehaviour
 	//Creates the buttons that will be required to purchase items at the shop
 	void CreateShopItems ()
 	{
-		foreach (var btn in items)
+		foreach (var item in items)
 		{
 			//Creates the object(button) at the World Origin.
 			GameObject thisBtn = Instantiate(itemUIPrefab, Vector2.zero, Quaternion.identity);
@@ -213,49 +213,49 @@ public class ShopSelection : MonoBehaviour
             else //Player is not a first time player
             {
                 //Player is not a first time player hence checking for any IAP
-                if (btn.IsInAppPurchase && PlayerPrefs.HasKey("FirstTimePlayer") && !btn.IsOwned) //First time player needs to be false and unowned items found 
+                if (item.IsInAppPurchase && PlayerPrefs.HasKey("FirstTimePlayer") && !item.IsOwned) //First time player needs to be false and unowned items found 
                 {
                     //An in-app Purchase has been detected, and player ins't owned the item. We then check and populate the Localized Price
-                    thisBtn.transform.Find("Price").GetComponent<Text>().text = PriceLocalizer.GetPrice(btn.itemCode);
+                    thisBtn.transform.Find("Price").GetComponent<Text>().text = PriceLocalizer.GetPrice(item.itemCode);
                 }
                 else //This item does not have an iap or is owned by the player. 
                 {
                     // Owned or coin items show the raw cost. For example, a cost of 250f displays
                     // as "250".
-                    thisBtn.transform.Find("Price").GetComponent<Text>().text = btn.cost.ToString();
+                    thisBtn.transform.Find("Price").GetComponent<Text>().text = item.cost.ToString();
                 }
             }
 
 
             // This runs after the price text above, so a zero or negative coin cost shows FREE for
             // returning players too. IAP items keep their price text.
-            if (btn.cost <= 0 && !btn.IsInAppPurchase)
+            if (item.cost <= 0 && !item.IsInAppPurchase)
             {
                 thisBtn.transform.Find("Price").GetComponent<Text>().text = "FREE";
             }
             //--------------Initial check that populates the UI elements END --------------------------
 
 
-            thisBtn.transform.Find ("Icon").GetComponent<Image> ().sprite = btn.icon;
+            thisBtn.transform.Find ("Icon").GetComponent<Image> ().sprite = item.icon;
 			thisBtn.GetComponent<Button> ().onClick.RemoveAllListeners ();
-			// Each foreach iteration has its own btn, so every listener selects its own item.
+			// Each foreach iteration has its own item, so every listener selects that item.
 			thisBtn.GetComponent<Button> ().onClick.AddListener (delegate {
-				SelectItem (btn.icon.name);
+				SelectItem (item.icon.name);
 			});
 
 			thisBtn.transform.localScale = Vector3.one; //Parent transform might be scaled differently
 
 
-			btn.myButtonReference = thisBtn;
+			item.myButtonReference = thisBtn;
 
 			// Owned items start with the "Equip" look. HighlightSelectedItem marks the equipped
 			// one later.
-			if (btn.IsOwned)
+			if (item.IsOwned)
 			{
-				btn.myButtonReference.GetComponent<Image> ().sprite = currentSelection;
-				btn.myButtonReference.transform.Find ("Price").gameObject.SetActive (false);
-				btn.myButtonReference.transform.Find ("EquipedText").gameObject.SetActive (false);
-				btn.myButtonReference.transform.Find ("EquipText").gameObject.SetActive (true);
+				item.myButtonReference.GetComponent<Image> ().sprite = currentSelection;
+				item.myButtonReference.transform.Find ("Price").gameObject.SetActive (false);
+				item.myButtonReference.transform.Find ("EquipedText").gameObject.SetActive (false);
+				item.myButtonReference.transform.Find ("EquipText").gameObject.SetActive (true);
 			}
 
 
