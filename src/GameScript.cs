@@ -202,7 +202,7 @@ public class GameScript : MonoBehaviour
             if (currentNumberOfStrokes <= hold )
             {
                 Debug.LogError("ADDING MONEY");
-                starsForLevel = 3;
+                starsForLevel = MaxStars;
                 currencyAwarded = 50;
                 CurrencySystem.Instance.AddMoney(currencyAwarded);
                 CreateEndLevelEffect(threeStarsParticles);
@@ -335,7 +335,7 @@ public class GameScript : MonoBehaviour
 
         if (parScore <= parMax)
         {
-            return 3;
+            return MaxStars;
         }
 
         if (parScore == parMax + 1)

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jobs of DESIGN.md section 7, one test each, played through the example's host.</summary>
+/// <summary>The jobs, one test each, played through the example's host.</summary>
 public class JobTests
 {
     const string Ball = "ball_001_GOLFBALL(Clone)";
