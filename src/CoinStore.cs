@@ -24,18 +24,18 @@ public class CoinStore : MonoBehaviour
     {
         purchaser.Buy250Coins();
 
-        string name = "Attempted Coins Purchase";
+        string eventName = "Attempted Coins Purchase";
         Dictionary<string, object> eventData = new Dictionary<string, object>();
         eventData.Add("250 Coins", 1);
-        Analytics.CustomEvent(name, eventData);
+        Analytics.CustomEvent(eventName, eventData);
     }
 
     public void Buy1000Coins()
     {
-        string name = "Attempted Coins Purchase";
+        string eventName = "Attempted Coins Purchase";
         Dictionary<string, object> eventData = new Dictionary<string, object>();
         eventData.Add("1000 Coins", 1);
-        Analytics.CustomEvent(name, eventData);
+        Analytics.CustomEvent(eventName, eventData);
         
         
         purchaser.Buy1000Coins();
@@ -47,10 +47,10 @@ public class CoinStore : MonoBehaviour
     public void Buy2500Coins()
     {
 
-        string name = "Attepmted Coins Purchase";
+        string eventName = "Attepmted Coins Purchase";
         Dictionary<string, object> eventData = new Dictionary<string, object>();
         eventData.Add("2500", 1);
-        Analytics.CustomEvent(name, eventData);
+        Analytics.CustomEvent(eventName, eventData);
         
 
         //Buy Coins
