@@ -51,8 +51,6 @@ using UnityEngine.SceneManagement;
     public static IStoreController m_StoreController;   // The Unity Purchasing system.
     private static IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
 
-    static Action<bool> cv;
-
     void Start()
 		{
 			// If we haven't set up the Unity Purchasing reference
