@@ -16,7 +16,6 @@ public class InfoWindow : MonoBehaviour
 	string prefKey; // the PlayerPrefs key the item is equipped under
 	float cost;
 	Sprite icon;
-	GameObject button;
 
 	public void OpenWindow (string itemCode, string prefKey, string title, string description, string cost, Sprite icon, GameObject button)
 	{
@@ -28,7 +27,6 @@ public class InfoWindow : MonoBehaviour
 		this.prefKey = prefKey;
 		this.cost = float.Parse(cost);
 		this.icon = icon;
-		this.button = button;
 		panel.SetActive(true);
 	}
 

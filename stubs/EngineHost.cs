@@ -181,7 +181,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             foreach (var rb in comps.OfType<Rigidbody>().Where(Running).ToList()) rb.Simulate(Time.deltaTime);
             foreach (var c in comps.OfType<MonoBehaviour>().ToList())
-                if (!c.started && Running(c) && ((Behaviour)c).enabled) { c.started = true; Invoke(c, "Start"); }
+                if (!c.started && Running(c) && c.enabled) { c.started = true; Invoke(c, "Start"); }
             foreach (var c in comps.OfType<MonoBehaviour>().ToList())
                 if (c.started && Running(c) && c.enabled) Invoke(c, "Update");
             foreach (var co in coroutines.ToList()) if (!co.done && coroutines.Contains(co) && Ready(co)) Advance(co);
